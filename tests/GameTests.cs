@@ -2,19 +2,26 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Each test starts the player afresh and plays the example's scene through its own events.
+/// Each test starts the player afresh (no saved settings, a fixed random seed) and plays the
+/// example's scene through the example's own events.
 /// </summary>
-public class GameTests {
-	public GameTests() {
+public abstract class GameTest {
+	protected GameTest() {
 		PlayerPrefs.DeleteAll();
 		Random.InitState(1);
 		Program.Start();
 	}
 
-	static GameScene S {
+	protected static GameScene S {
 		get { return GameScene.Current; }
 	}
 
+	protected static GameMaster GM {
+		get { return GameMaster.GM; }
+	}
+}
+
+public class MenuTests : GameTest {
 	[Fact]
 	public void MainMenuStartsAOnePlayerGameOnKey1() {
 		Assert.True(S.MainMenu.activeSelf);
@@ -22,6 +29,6 @@ public class GameTests {
 		Program.Deliver("Alpha1");
 		Assert.False(S.MainMenu.activeSelf);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.False(GameMaster.GM.GetIsTwoPlayerGame());
+		Assert.False(GM.GetIsTwoPlayerGame());
 	}
 }
