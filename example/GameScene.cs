@@ -179,7 +179,7 @@ public class GameScene {
 	static GameObject Part(GameObject parent, string name, float x, float y, int layer) {
 		GameObject part = Make(name, parent.transform, x, y);
 		part.layer = layer;
-		part.AddComponent<Rigidbody2D>();
+		part.AddComponent<Rigidbody2D>().drag = 5f;
 		part.AddComponent<Collider2D>();
 		Art(part);
 		return part;

@@ -63,7 +63,9 @@ namespace UnityEngine {
 				ForEachBehaviour(mb => Call(mb, "FixedUpdate", null));
 				foreach (GameObject go in objects.ToArray()) {
 					Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-					if (rb != null && go.activeInHierarchy) go.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
+					if (rb == null || !go.activeInHierarchy) continue;
+					rb.velocity *= 1f / (1f + rb.drag * Time.fixedDeltaTime);
+					go.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
 				}
 			}
 			inFixedStep = false;

@@ -1,11 +1,13 @@
-// Stands in for the Unity engine's 2D physics: bodies keep velocities and the host loop moves them;
-// there is no gravity and no collision detection (the host delivers contacts as Collision2D).
+// Stands in for the Unity engine's 2D physics: bodies keep velocities, slowed by their drag, and the
+// host loop moves them; there is no gravity and no collision detection (the host delivers contacts
+// as Collision2D).
 namespace UnityEngine {
 	public class Rigidbody2D : Component {
 		public Vector2 velocity;
 		public float angularVelocity;
 		public Vector2 centerOfMass;
 		public float mass = 1f;
+		public float drag;
 
 		public void AddForce(Vector2 force) {
 			velocity += force / mass * Time.fixedDeltaTime;
