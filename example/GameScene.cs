@@ -233,6 +233,7 @@ public class GameScene {
 		GameObject victoryTitle = Make("VictoryTitle", VictoryScreen.transform, 640f, 400f);
 		Text victoryText = victoryTitle.AddComponent<Text>();
 		victoryText.text = "VICTORY!";
+		victoryText.color = Color.red;
 		VictoryScreen.AddComponent<RandomHueTint>().TextsToUse = new[] { victoryText };
 		VictoryGradient = victoryTitle.AddComponent<Gradient>();
 		Master.VictoryScreen = VictoryScreen;
