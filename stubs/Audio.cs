@@ -2,10 +2,8 @@
 // no sound is made.
 namespace UnityEngine {
 	public class AudioClip : Object {
-		public float length { get; private set; }
-
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
-			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -14,7 +12,6 @@ namespace UnityEngine {
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool mute;
-		public bool loop;
 		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		public bool isPlaying { get; private set; }
 

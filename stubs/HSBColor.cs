@@ -5,7 +5,6 @@ public struct HSBColor {
 	public float h, s, b, a;
 
 	public HSBColor(float h, float s, float b, float a) { this.h = h; this.s = s; this.b = b; this.a = a; }
-	public HSBColor(float h, float s, float b) { this.h = h; this.s = s; this.b = b; a = 1f; }
 	public HSBColor(Color col) { this = FromColor(col); }
 
 	/// <summary>
@@ -51,6 +50,4 @@ public struct HSBColor {
 	}
 
 	public Color ToColor() { return ToColor(this); }
-
-	public override string ToString() { return "H:" + h + " S:" + s + " B:" + b + " A:" + a; }
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine {
 	public class Object {
@@ -184,10 +183,6 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine(string methodName) {
 			MethodInfo m = EngineHost.Find(GetType(), methodName, 0);
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
-		public void StopAllCoroutines() {
-			EngineHost.coroutines.RemoveAll(c => c.owner == this);
 		}
 	}
 

@@ -6,13 +6,11 @@ namespace UnityEngine {
 		static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
 		public static bool HasKey(string key) { return ints.ContainsKey(key); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) {
+		public static int GetInt(string key) {
 			int v;
-			return ints.TryGetValue(key, out v) ? v : defaultValue;
+			return ints.TryGetValue(key, out v) ? v : 0;
 		}
 		public static void SetInt(string key, int value) { ints[key] = value; }
-		public static void DeleteKey(string key) { ints.Remove(key); }
 		public static void DeleteAll() { ints.Clear(); }
 	}
 }
@@ -21,7 +19,4 @@ namespace UnityEngine {
 public static class PlayerPrefsX {
 	public static void SetBool(string name, bool value) { UnityEngine.PlayerPrefs.SetInt(name, value ? 1 : 0); }
 	public static bool GetBool(string name) { return UnityEngine.PlayerPrefs.GetInt(name) == 1; }
-	public static bool GetBool(string name, bool defaultValue) {
-		return UnityEngine.PlayerPrefs.HasKey(name) ? GetBool(name) : defaultValue;
-	}
 }

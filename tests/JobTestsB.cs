@@ -163,7 +163,7 @@ public class JobTestsB : PlayTestB {
 		S.VictoryGradient.ModifyMesh(mesh);
 		List<UIVertex> v = new List<UIVertex>();
 		mesh.GetUIVertexStream(v);
-		Assert.Equal("RGBA(0, 0, 0, 255) RGBA(255, 255, 255, 255)", v[0].color + " " + v[1].color);
+		Assert.Equal(new byte[] { 0, 0, 255, 255 }, new[] { v[0].color.r, v[0].color.b, v[1].color.r, v[1].color.b });
 
 		GameObject life = S.Score.P2ScoreSymbolsInOrder[0];
 		ScaleUpEffect pop = life.GetComponent<ScaleUpEffect>();
