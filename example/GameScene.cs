@@ -135,8 +135,10 @@ public class GameScene {
 
 		GameObject strikes = new GameObject("StrikeParticles");
 		Master.StrikeParticles = strikes.AddComponent<PlaceParticles>();
-		Children(strikes, 3, go => go.AddComponent<ParticleSystem>());
-		foreach (Transform t in strikes.transform) t.gameObject.AddComponent<ParticleSystemUnscaledTime>();
+		Children(strikes, 3, go => {
+			go.AddComponent<ParticleSystem>();
+			return go.AddComponent<ParticleSystemUnscaledTime>();
+		});
 
 		GameObject background = Make("HorizonBG", null);
 		MoveHorizonBG horizon = background.AddComponent<MoveHorizonBG>();

@@ -102,7 +102,7 @@ public static class Program {
 		EngineHost.Release(grabKey);
 	}
 
-	static void Trigger(GameObject trigger, GameObject other) {
+	public static void Trigger(GameObject trigger, GameObject other) {
 		if (trigger.activeInHierarchy && other.activeInHierarchy) {
 			trigger.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
 		}

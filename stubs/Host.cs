@@ -13,7 +13,7 @@ namespace UnityEngine {
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
 		static HashSet<KeyCode> pressedSinceFrame = new HashSet<KeyCode>();
@@ -193,13 +193,13 @@ namespace UnityEngine {
 		}
 
 		internal static MethodInfo Find(Type type, string name, int parameters) {
-			if (methods.TryGetValue((type, name + parameters), out MethodInfo found)) return found;
+			if (methods.TryGetValue((type, name, parameters), out MethodInfo found)) return found;
 			for (Type t = type; t != null && found == null; t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (m.Name == name && m.GetParameters().Length == parameters) found = m;
 				}
 			}
-			methods[(type, name + parameters)] = found;
+			methods[(type, name, parameters)] = found;
 			return found;
 		}
 

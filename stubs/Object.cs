@@ -207,7 +207,6 @@ namespace UnityEngine {
 				switch (waitingFor) {
 				case WaitForSeconds _: return Time.time >= resumeAt;
 				case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= resumeAt;
-				case Coroutine inner: return inner.done;
 				default: return steppedInFrame < EngineHost.frameCount;
 				}
 			}
@@ -219,7 +218,6 @@ namespace UnityEngine {
 			waitingFor = done ? null : routine.Current;
 			if (waitingFor is WaitForSeconds w) resumeAt = Time.time + w.seconds;
 			if (waitingFor is WaitForSecondsRealtime r) resumeAt = Time.realtimeSinceStartup + r.seconds;
-			if (waitingFor is IEnumerator nested) waitingFor = owner.StartCoroutine(nested);
 		}
 	}
 

@@ -199,7 +199,7 @@ public class RuleTestsA : GameTest {
 		Assert.False(joint.enabled);
 		EngineHost.Release(KeyCode.W);
 		Program.Run(0.3f);
-		S.P1.RightHand.SendMessage("OnTriggerEnter2D", S.Bat.GetComponent<Collider2D>());
+		Program.Trigger(S.P1.RightHand, S.Bat);
 		Program.Run(0.4f);
 		Assert.Same(S.Bat.GetComponent<Rigidbody2D>(), joint.connectedBody);
 		Assert.True(joint.enabled);

@@ -14,13 +14,6 @@ public abstract class PlayTestB : GameTest {
 	protected static Rigidbody2D Body(GameObject part) {
 		return part.GetComponent<Rigidbody2D>();
 	}
-
-	/// <summary>
-	/// The part enters the lava, reported as the physics engine reports a trigger.
-	/// </summary>
-	protected static void Burn(GameObject part) {
-		S.Lava.SendMessage("OnTriggerEnter2D", part.GetComponent<Collider2D>());
-	}
 }
 
 /// <summary>
@@ -79,7 +72,7 @@ public class JobTestsB : PlayTestB {
 	public void Job13LostLifeGrowsFadesAndPops() {
 		Program.Deliver("Alpha1");
 		GameObject life = S.Score.P1ScoreSymbolsInOrder[2];
-		Burn(S.P1.Torso);
+		Program.Trigger(S.Lava, S.P1.Torso);
 		Program.Run(1f);
 		Assert.True(life.transform.localScale.x > 1.2f);
 		Assert.True(life.GetComponent<Image>().color.a < 0.8f);
@@ -254,10 +247,10 @@ public class RuleTestsB : PlayTestB {
 	[Fact]
 	public void LavaCountsOnlyTheFirstFighterPart() {
 		Program.Deliver("Alpha1");
-		Burn(S.P2.Torso);
-		Burn(S.P2.Head);
+		Program.Trigger(S.Lava, S.P2.Torso);
+		Program.Trigger(S.Lava, S.P2.Head);
 		Body(S.P1.Torso).velocity = new Vector2(0f, -10f);
-		Burn(S.P1.Torso);
+		Program.Trigger(S.Lava, S.P1.Torso);
 		Assert.Equal(new Vector2(0f, -0.5f), Body(S.P1.Torso).velocity);
 		Program.Run(3.5f);
 		Assert.Equal(1, GM.GetRoundNumber());
@@ -276,7 +269,7 @@ public class RuleTestsB : PlayTestB {
 		Assert.True(last.GetComponent<PingPongScaleWithRealTime>().enabled);
 		Assert.False(S.Score.P2ScoreSymbolsInOrder[0].GetComponent<PingPongScaleWithRealTime>().enabled);
 		Vector3 place = last.transform.localPosition;
-		Burn(S.P1.Torso);
+		Program.Trigger(S.Lava, S.P1.Torso);
 		Assert.False(last.GetComponent<PingPongScaleWithRealTime>().enabled);
 		Program.Run(0.2f);
 		Assert.NotEqual(place, last.transform.localPosition);
