@@ -55,7 +55,7 @@ public class CameraShake : MonoBehaviour
         originPosition = T.position;
 		originRotation = transform.rotation;
         originRotation = Quaternion.AngleAxis(0f, Vector3.forward);
-        shake_intensity = .1f;
+        shake_intensity = .1f * shakeMultiplier;
         shake_decay = 0.005f;
         // Each shake also nudges the zoom in; the controller's SmoothDamp eases it back.
         CamScript.ZoomFactor += 0.025f;

@@ -293,8 +293,9 @@ public class Grabber : MonoBehaviour {
 				GrabTime = GrabTimeAverageGrabbable + Random.Range (-0.15f, 0.15f);
 				GrabbingJoint.enabled = true;
 				GrabbingJoint.connectedBody = coll.transform.GetComponent<Rigidbody2D> ();
+				isGrabbingOpponent = false;
 
-				Vector3 contactPoint = transform.position + new Vector3(GrabbingJoint.anchor.x, GrabbingJoint.anchor.y, 0);
+				Vector3 contactPoint = transform.TransformPoint (GrabbingJoint.anchor);
 				GrabbingJoint.anchor = transform.InverseTransformPoint (contactPoint);
 				GrabbingJoint.connectedAnchor = GrabbingJoint.anchor;
 				LastConnectedCollider = coll;

@@ -86,10 +86,10 @@ public class ScoreUI : MonoBehaviour {
         UpdateScoreTexts();
 
         P1ScoreSymbolsInOrder[ScoreP1].GetComponent<ScaleUpEffect>().StartScaleEffect();
-        // A shared field, so a second loss within 1.5 seconds redirects the running coroutine too.
         disappearingObject = P1ScoreSymbolsInOrder[ScoreP1];
 
-        StartCoroutine(StartToRemoveScore());
+        // Each coroutine gets its own symbol, so a second loss within 1.5 seconds leaves the first alone.
+        StartCoroutine(StartToRemoveScore(disappearingObject));
         
     }
 
@@ -101,10 +101,10 @@ public class ScoreUI : MonoBehaviour {
         P2ScoreSymbolsInOrder[ScoreP2].GetComponent<ScaleUpEffect>().StartScaleEffect();
         disappearingObject = P2ScoreSymbolsInOrder[ScoreP2];
 
-        StartCoroutine(StartToRemoveScore());
+        StartCoroutine(StartToRemoveScore(disappearingObject));
     }
 
-    IEnumerator StartToRemoveScore() {
+    IEnumerator StartToRemoveScore(GameObject disappearingObject) {
 
         if (disappearingObject.GetComponent<PingPongScaleWithRealTime>()) {
             disappearingObject.GetComponent<PingPongScaleWithRealTime>().enabled = false;

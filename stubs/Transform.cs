@@ -49,6 +49,10 @@ namespace UnityEngine {
 			get { return Vector3.forward; }
 		}
 
+		public Vector3 TransformPoint(Vector3 point) {
+			return point + position;
+		}
+
 		public Vector3 InverseTransformPoint(Vector3 point) {
 			return point - position;
 		}

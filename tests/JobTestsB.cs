@@ -73,13 +73,15 @@ public class JobTestsB : PlayTestB {
 		Program.Deliver("Alpha1");
 		GameObject life = S.Score.P1ScoreSymbolsInOrder[2];
 		Program.Trigger(S.Lava, S.P1.Torso);
+		// Only one loss a round reaches ScoreUI through the lava; a second within 1.5 s must not take over the first.
+		S.Score.AddScoreP2();
 		Program.Run(1f);
 		Assert.True(life.transform.localScale.x > 1.2f);
 		Assert.True(life.GetComponent<Image>().color.a < 0.8f);
 		Assert.True(S.Score.HeadIconParticles.isPlaying);
 		Assert.False(S.Sounds.LifePopSound.isPlaying);
 		Program.Run(0.6f);
-		Assert.False(life.activeSelf);
+		Assert.False(life.activeSelf || S.Score.P2ScoreSymbolsInOrder[2].activeSelf);
 		Assert.True(S.Score.P1ScoreSymbolsInOrder[1].activeSelf);
 		Assert.Equal("2", S.Score.ScoreTextP1.text);
 		Assert.True(S.Sounds.LifePopSound.isPlaying);
