@@ -12,7 +12,6 @@ public class ScoreUI : MonoBehaviour {
 
     public GameObject[] P2ScoreSymbolsInOrder;
     public GameObject[] P1ScoreSymbolsInOrder;
-    GameObject disappearingObject;
 
     public ParticleSystem HeadIconParticles;
 
@@ -86,7 +85,7 @@ public class ScoreUI : MonoBehaviour {
         UpdateScoreTexts();
 
         P1ScoreSymbolsInOrder[ScoreP1].GetComponent<ScaleUpEffect>().StartScaleEffect();
-        disappearingObject = P1ScoreSymbolsInOrder[ScoreP1];
+        GameObject disappearingObject = P1ScoreSymbolsInOrder[ScoreP1];
 
         // Each coroutine gets its own symbol, so a second loss within 1.5 seconds leaves the first alone.
         StartCoroutine(StartToRemoveScore(disappearingObject));
@@ -99,7 +98,7 @@ public class ScoreUI : MonoBehaviour {
         UpdateScoreTexts();
 
         P2ScoreSymbolsInOrder[ScoreP2].GetComponent<ScaleUpEffect>().StartScaleEffect();
-        disappearingObject = P2ScoreSymbolsInOrder[ScoreP2];
+        GameObject disappearingObject = P2ScoreSymbolsInOrder[ScoreP2];
 
         StartCoroutine(StartToRemoveScore(disappearingObject));
     }
