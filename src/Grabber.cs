@@ -73,7 +73,7 @@ public class Grabber : MonoBehaviour {
 			if (!isGrabbingOpponent) {
 				// Not holding the opponent: release when moving toward the world origin or toward
 				// the opponent, so the swing flings this character.
-				Vector2 directionBetweenCenterAndThisObject = (Vector2)(Vector3.zero - TorsoRBOfThisCharacter.transform.position).normalized;
+				Vector2 directionBetweenCenterAndThisObject = (Vector3.zero - TorsoRBOfThisCharacter.transform.position).normalized;
 				float MyDotValue = Vector2.Dot (TorsoRBOfThisCharacter.velocity.normalized, directionBetweenCenterAndThisObject);
 				if (MyDotValue > ThrowingAimDotValue) {
 					
@@ -81,7 +81,7 @@ public class Grabber : MonoBehaviour {
 						ReleaseBothGrabbers ();
 					}
 				} else {
-					Vector2 direcationBetweenOpponentAndThisObject = (Vector2)(TorsoRBOfOpponent.transform.position - TorsoRBOfThisCharacter.transform.position).normalized;
+					Vector2 direcationBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - TorsoRBOfThisCharacter.transform.position).normalized;
 					float OtherDotValue = Vector2.Dot (TorsoRBOfThisCharacter.velocity.normalized, direcationBetweenOpponentAndThisObject);
 					if (OtherDotValue > ThrowingAimDotValue) {
 						
@@ -95,7 +95,7 @@ public class Grabber : MonoBehaviour {
 			} else {
 				// Holding the opponent: release this hand when the opponent moves outward from the
 				// origin, throwing them.
-				Vector2 direcationBetweenOpponentAndThisObject = (Vector2)(TorsoRBOfOpponent.transform.position - Vector3.zero).normalized;
+				Vector2 direcationBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - Vector3.zero).normalized;
 				float OtherDotValue = Vector2.Dot (TorsoRBOfOpponent.velocity.normalized, direcationBetweenOpponentAndThisObject);
 				if (OtherDotValue > ThrowingAimDotValue) {
 
