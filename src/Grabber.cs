@@ -81,8 +81,8 @@ public class Grabber : MonoBehaviour {
 						ReleaseBothGrabbers ();
 					}
 				} else {
-					Vector2 direcationBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - TorsoRBOfThisCharacter.transform.position).normalized;
-					float OtherDotValue = Vector2.Dot (TorsoRBOfThisCharacter.velocity.normalized, direcationBetweenOpponentAndThisObject);
+					Vector2 directionBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - TorsoRBOfThisCharacter.transform.position).normalized;
+					float OtherDotValue = Vector2.Dot (TorsoRBOfThisCharacter.velocity.normalized, directionBetweenOpponentAndThisObject);
 					if (OtherDotValue > ThrowingAimDotValue) {
 						
 
@@ -95,8 +95,8 @@ public class Grabber : MonoBehaviour {
 			} else {
 				// Holding the opponent: release this hand when the opponent moves outward from the
 				// origin, throwing them.
-				Vector2 direcationBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - Vector3.zero).normalized;
-				float OtherDotValue = Vector2.Dot (TorsoRBOfOpponent.velocity.normalized, direcationBetweenOpponentAndThisObject);
+				Vector2 directionBetweenOpponentAndThisObject = (TorsoRBOfOpponent.transform.position - Vector3.zero).normalized;
+				float OtherDotValue = Vector2.Dot (TorsoRBOfOpponent.velocity.normalized, directionBetweenOpponentAndThisObject);
 				if (OtherDotValue > ThrowingAimDotValue) {
 
 					if (Random.Range (0, 1f) > 0.95f) {
