@@ -12,12 +12,12 @@ public class KickOtherPlayer : MonoBehaviour {
 	private float TimeSinceLastKick;
 	private CPUPlayer CPUPLayerScript;
 
+	private float BounceForce = 55f;
+	private float TimeBetweenKicks = 0.5f;
 	/// <summary>
 	/// Caps the squared speed used as kick power, so a kick never scales beyond 500 before
 	/// multipliers.
 	/// </summary>
-	private float BounceForce = 55f;
-	private float TimeBetweenKicks = 0.5f;
 	private float sqrMagnitudeCountLimit = 500f;
 
 
