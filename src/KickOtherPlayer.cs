@@ -97,18 +97,18 @@ public class KickOtherPlayer : MonoBehaviour {
 					// provides.
 					GameMaster.GM.PlaceStrikeParticles (coll.contacts [0].point);
 
-					bool AqualifiesForNextText = false;
+					bool isKickerPlayer2 = false;
 					//For Future animated text
 					if (gameObject.layer == LayerMask.NameToLayer ("P2")) {
-						AqualifiesForNextText = true;
+						isKickerPlayer2 = true;
 					} 
 					// Text appears only for fast kicks; head hits need a lower threshold (450
 					// against 500).
-					if (rb.velocity.sqrMagnitude > 500f || (coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450f)) {
+					if (rb.velocity.sqrMagnitude > sqrMagnitudeCountLimit || (coll.gameObject.tag == "Head" && rb.velocity.sqrMagnitude > 450f)) {
 						// About nine in ten fast kicks show a strike string; the rest show a
 						// celebration dialogue.
 						if (Random.Range (0f, 1f) < 0.9f) {
-							BonusMessageHandler.BMH.PlaceNewBonusMessage (GameMaster.GM.GetRandomStrikeString (), tr.position + new Vector3 (Random.Range (-1.5f, 1.5f), Random.Range (1f, 4f), 0f), AqualifiesForNextText, false ,  0.5f);
+							BonusMessageHandler.BMH.PlaceNewBonusMessage (GameMaster.GM.GetRandomStrikeString (), tr.position + new Vector3 (Random.Range (-1.5f, 1.5f), Random.Range (1f, 4f), 0f), isKickerPlayer2, false ,  0.5f);
 						} else {
 							GameMaster.GM.ShowCelebrationDialogue (tr.position);
 						}
