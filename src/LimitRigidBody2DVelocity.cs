@@ -4,9 +4,9 @@ public class LimitRigidBody2DVelocity : MonoBehaviour {
 
 	private Rigidbody2D rb;
 	/// <summary>
-	/// Despite the name this is a speed limit of 15 units per second, not a squared value.
+	/// Speed limit in units per second.
 	/// </summary>
-	private float MaxSqrMagnitude = 15f;
+	private float MaxSpeed = 15f;
 
 	void Start () {
 		rb = GetComponent<Rigidbody2D> ();
@@ -16,6 +16,6 @@ public class LimitRigidBody2DVelocity : MonoBehaviour {
 	/// Clamped every physics step, so forces can't push speed above the limit.
 	/// </summary>
 	void FixedUpdate () {
-		rb.velocity = Vector2.ClampMagnitude(rb.velocity, MaxSqrMagnitude);
+		rb.velocity = Vector2.ClampMagnitude(rb.velocity, MaxSpeed);
 	}
 }
