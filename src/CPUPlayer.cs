@@ -138,7 +138,7 @@ public class CPUPlayer : MonoBehaviour
     {
         if(tr.position.x < LeftCliffXPos || tr.position.x > RightCliffXPos) // if cpu is on the side cliffs
         {
-            if (IsOnePLayerGrabbingTheOther())
+            if (IsOnePlayerGrabbingTheOther())
             {
                 TryToWrestleYourselfOnTop();
             }
@@ -147,7 +147,7 @@ public class CPUPlayer : MonoBehaviour
                 MoveTowardsCenter();
             }
         }
-        else if(LavaSurface.position.y > (tr.position.y - 1f) && IsOnePLayerGrabbingTheOther()) // cpu is at lava height
+        else if(LavaSurface.position.y > (tr.position.y - 1f) && IsOnePlayerGrabbingTheOther()) // cpu is at lava height
         {
             TryToWrestleYourselfOnTop();
         }
@@ -276,7 +276,7 @@ public class CPUPlayer : MonoBehaviour
         return false;
     }
 
-    private bool IsOnePLayerGrabbingTheOther()
+    private bool IsOnePlayerGrabbingTheOther()
     {
         return GameMaster.GM.IsOnePlayerGrabbingTheOther();
     }

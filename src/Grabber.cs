@@ -27,7 +27,7 @@ public class Grabber : MonoBehaviour {
 
 	bool isGrabbingOpponent;
 
-	float angVelForLettingGO = 500;
+	float angVelForLettingGo = 500;
 	float angVelForLettingGoMax = 500;
 	float sqrMagnitudeCountLimit = 500;
 
@@ -66,10 +66,10 @@ public class Grabber : MonoBehaviour {
 	/// - 50 = 450.
 	/// </summary>
 	void SemiRandomRelease(){
-		angVelForLettingGO = angVelForLettingGoMax - TimeSinceGrabbed * 20;
+		angVelForLettingGo = angVelForLettingGoMax - TimeSinceGrabbed * 20;
 		// Releases only happen while this torso spins fast. Each frame that also meets the aim
 		// check has a 5% chance to let go.
-		if (Mathf.Abs (TorsoRBOfThisCharacter.angularVelocity ) > angVelForLettingGO && GetGrabbingJointEnabled ()) {
+		if (Mathf.Abs (TorsoRBOfThisCharacter.angularVelocity ) > angVelForLettingGo && GetGrabbingJointEnabled ()) {
 			if (!isGrabbingOpponent) {
 				// Not holding the opponent: release when moving toward the world origin or toward
 				// the opponent, so the swing flings this character.

@@ -10,7 +10,7 @@ public class KickOtherPlayer : MonoBehaviour {
 	private Rigidbody2D rb;
 	private bool IsP1;
 	private float TimeSinceLastKick;
-	private CPUPlayer CPUPLayerScript;
+	private CPUPlayer CPUPlayerScript;
 
 	private float BounceForce = 55f;
 	private float TimeBetweenKicks = 0.5f;
@@ -25,7 +25,7 @@ public class KickOtherPlayer : MonoBehaviour {
 	{
 		tr = transform;
 		rb = GetComponent<Rigidbody2D> ();
-		CPUPLayerScript = FindObjectOfType<CPUPlayer> ();
+		CPUPlayerScript = FindObjectOfType<CPUPlayer> ();
 
 		// Side is fixed once from the layer at Start; any layer other than "P1" counts as P2.
 		if (gameObject.layer == LayerMask.NameToLayer ("P1")) {
@@ -116,7 +116,7 @@ public class KickOtherPlayer : MonoBehaviour {
 						if (coll.gameObject.layer == LayerMask.NameToLayer ("P2") && !GameMaster.GM.GetIsTwoPlayerGame ()) {
 							// The CPU script is found once at Start; in a one-player game it must
 							// exist or this throws.
-							CPUPLayerScript.IncreaseConfusion (0.3f);
+							CPUPlayerScript.IncreaseConfusion (0.3f);
 						}
 					}
 
