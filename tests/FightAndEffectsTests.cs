@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// What the tests of jobs 10 to 18 share.
+/// What the fight and effects tests share.
 /// </summary>
-public abstract class PlayTestB : GameTest {
+public abstract class PlayTest : GameTest {
 	protected static AudioSource Music {
 		get { return MusicPlayer.MP.GetComponent<AudioSource>(); }
 	}
@@ -17,11 +17,12 @@ public abstract class PlayTestB : GameTest {
 }
 
 /// <summary>
-/// Jobs 10 to 18 of JOBS.md, one test a job, played through the example's scene.
+/// Strikes, kicks, lava, lost lives, the victory screen, the camera, music, UI effects and the
+/// moving scene: one short test each, played through the example's scene.
 /// </summary>
-public class JobTestsB : PlayTestB {
+public class FightAndEffectsTests : PlayTest {
 	[Fact]
-	public void Job10StrikeKnocksBackScoresAndConfusesTheCPU() {
+	public void StrikeKnocksBackScoresAndConfusesTheCPU() {
 		Program.Deliver("Alpha1");
 		Vector3 head = S.P2.Head.transform.position;
 		Program.Deliver("hit1");
@@ -39,7 +40,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job11KickKnocksTheOtherBack() {
+	public void KickKnocksTheOtherBack() {
 		Program.Deliver("Alpha1");
 		Vector3 torso = S.P1.Torso.transform.position;
 		Program.Deliver("kick2");
@@ -49,7 +50,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job12LavaCostsALifeThenTheNextRoundLoads() {
+	public void LavaCostsALifeThenTheNextRoundLoads() {
 		Program.Deliver("Alpha1");
 		float x = S.P2.Torso.transform.position.x;
 		Program.Deliver("lava2");
@@ -69,7 +70,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job13LostLifeGrowsFadesAndPops() {
+	public void LostLifeGrowsFadesAndPops() {
 		Program.Deliver("Alpha1");
 		GameObject life = S.Score.P1ScoreSymbolsInOrder[2];
 		Program.Trigger(S.Lava, S.P1.Torso);
@@ -89,7 +90,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job14VictoryScreenKeysStartANewGameOnlyAfterASecond() {
+	public void VictoryScreenKeysStartANewGameOnlyAfterASecond() {
 		Program.Deliver("Alpha1");
 		for (int i = 0; i < 2; i++) {
 			Program.Deliver("lava2");
@@ -111,7 +112,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job15CameraFollowsBothThenZoomsOnTheWinner() {
+	public void CameraFollowsBothThenZoomsOnTheWinner() {
 		Program.Deliver("Alpha2");
 		S.P1.Torso.transform.position = new Vector3(1f, 1f, 0f);
 		S.P2.Torso.transform.position = new Vector3(5f, 2f, 0f);
@@ -123,7 +124,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job16OneMusicAcrossRoundsShiftsAndComesBack() {
+	public void OneMusicAcrossRoundsShiftsAndComesBack() {
 		Program.Deliver("Alpha1");
 		MusicPlayer music = MusicPlayer.MP;
 		Program.Deliver("lava2");
@@ -139,7 +140,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job17UIEffectsRunInRealTime() {
+	public void UIEffectsRunInRealTime() {
 		SpriteRenderer lava = S.Lava.GetComponent<SpriteRenderer>();
 		float g = lava.color.g;
 		S.VictoryScreen.SetActive(true);
@@ -175,7 +176,7 @@ public class JobTestsB : PlayTestB {
 	}
 
 	[Fact]
-	public void Job18SceneMovesWithTimeAndTheCamera() {
+	public void SceneMovesWithTimeAndTheCamera() {
 		for (int i = 1; i <= 4; i++) GM.PlaceStrikeParticles(new Vector2(i, 0f));
 		Program.Run(0.5f);
 		ParticleSystem first = GM.StrikeParticles.transform.GetChild(0).GetComponent<ParticleSystem>();
@@ -200,9 +201,9 @@ public class JobTestsB : PlayTestB {
 }
 
 /// <summary>
-/// The rules the jobs rest on, related cases grouped.
+/// The rules under those, related cases grouped.
 /// </summary>
-public class RuleTestsB : PlayTestB {
+public class FightAndEffectsRuleTests : PlayTest {
 	[Fact]
 	public void SameContactStrikesWithoutGrabAndGrabsWithIt() {
 		Program.Deliver("Alpha2");

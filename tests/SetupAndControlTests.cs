@@ -3,9 +3,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 9, one short test each, played through the example's scene.
+/// Starting a game, lives, levels, hues, costumes, the intro, keys, the CPU and grabs: one short
+/// test each, played through the example's scene.
 /// </summary>
-public class JobTestsA : GameTest {
+public class SetupAndControlTests : GameTest {
 	[Fact]
 	public void TapOnTheTwoPlayerButtonStartsATwoPlayerGame() {
 		Program.Deliver("wait");
@@ -111,10 +112,10 @@ public class JobTestsA : GameTest {
 }
 
 /// <summary>
-/// The rules jobs 1 to 9 rest on: levels per launch, the CPU's priorities and stun, grab time and
+/// The rules under those: levels per launch, the CPU's priorities and stun, grab time and
 /// cooldown, the first load and later rounds.
 /// </summary>
-public class RuleTestsA : GameTest {
+public class SetupAndControlRuleTests : GameTest {
 	/// <summary>
 	/// Holds both torsos in place until the CPU decides (while its grab of the human is on or
 	/// off, as asked); gives the way it turned to move.
